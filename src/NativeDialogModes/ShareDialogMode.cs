@@ -1,0 +1,10 @@
+namespace NativeDialogModes
+{
+    public enum ShareDialogMode
+    {
+        AUTOMATIC,
+        NATIVE,
+        WEB,
+        FEED,
+    }
+}

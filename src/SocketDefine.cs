@@ -1,0 +1,711 @@
+using UnityEngine;
+
+public class SocketDefine {
+	//define
+	public const int SPECIAL_REC_MAX 	= 7;
+	public const int EXP_MAX 			= 6;
+	public const int USER_BADGE_MAX 	= 10;
+	public const int BADGE_MAX 			= 107;//num + 1
+	public const int ROLE_MAX 			= 9; //num + 1
+	public const int DRESS_MAX 			= 3; 
+	public const int MISSION_MAX 		= 100; //num + 1
+	public const int MISSION_RANK_MAX 	= 4;
+	#region gameID
+	public const int GAMEID_MACHANG_4_16_TW 		=    0;
+	public const int GAMEID_MACHANG_4_16_HK 		=    1;
+	public const int GAMEID_MACHANG_4_16_STD 		=    2;
+	public const int GAMEID_MACHANG_4_16_ASIA 		=    3;
+	
+	public const int GAMEID_POKER_BIG2 				=  100;
+	public const int GAMEID_POKER_LANDOWNER 		=  101;
+	public const int GAMEID_POKER_13 				=  102;
+	public const int GAMEID_POKER_7 				=  103;
+	public const int GAMEID_POKER_99 				=  104;
+	public const int GAMEID_POKER_SHOWHAND 			=  105;
+	public const int GAMEID_POKER_HEARTATTACK 		=  106;
+	public const int GAMEID_POKER_PIG 				=  107;
+	public const int GAMEID_POKER_PICKRED 			=  108;
+	public const int GAMEID_POKER_21 				=  109;
+	public const int GAMEID_POKER_TEXAS 			=  110;
+	
+	public const int GAMEID_CHESS 					=  200;
+	public const int GAMEID_CHESS_DARK 				=  201;
+	public const int GAMEID_CHESS_5 				=  202;
+	
+	public const int GAMEID_FRUIT 					=  300;
+	public const int GAMEID_MERRY 					=  301;
+	public const int GAMEID_GUESS 					=  302;
+	public const int GAMEID_ANIMAL_CIRCUS 			=  303;
+	public const int GAMEID_RACE 					=  304;
+	public const int GAMEID_SLOT 					=  305;
+	
+	public const int GAMEID_MINIGAME 				=  400;
+	public const int GAMEID_WEDDING 				=  401;
+	#endregion
+	//test
+	public const int GAMEID_LOBBY_LOGIN 			=  999;
+
+	public enum LOGIN_STATUS {
+		CHANNEL_LOGIN_STATUS_START,
+		CHANNEL_LOGIN_STATUS_WAIT_RESPOND,
+		CHANNEL_LOGIN_STATUS_WAIT_SQL_PLAYER_DATA,
+		CHANNEL_LOGIN_STATUS_WAIT_SQL_CHANNEL_DATA,
+		CHANNEL_LOGIN_STATUS_FAILED,
+		CHANNEL_LOGIN_STATUS_FAILED_TRY_AGAIN,
+		CHANNEL_LOGIN_STATUS_ASK_GAMEAREA,
+		CHANNEL_LOGIN_STATUS_ASK_FRIENDLIST,
+		CHANNEL_LOGIN_STATUS_ASK_PROPS,
+		CHANNEL_LOGIN_STATUS_ASK_BROADCAST,
+		CHANNEL_LOGIN_STATUS_ASK_FAMILY,
+		CHANNEL_LOGIN_STATUS_SUCCESS,
+		CHANNEL_LOGIN_STATUS_SUCCESS_NEW_PLAYER,
+		CHANNEL_LOGIN_STATUS_SUCCESS_NEW_PLAYER_2,
+	};
+
+	public enum MAJOR_STATUS {
+		NET_CONNECT_GAME,
+		NET_LOGIN_GAME,
+		NET_LOBBY_PROC,
+		FRUIT_INIT,
+		FRUIT_PROC,
+		FRUIT_QUIT,
+		QUIT,
+	};
+	
+	
+	public enum MESSAGE_LIST {
+		// player
+		MSG_BUFFERSIZE	,
+		MSG_MINISIZE,
+		MSG_RESTORESIZE,
+		MSG_SET_ID,
+		MSG_LOGIN,
+		MSG_LOGIN_FEEDBACK,
+		MSG_CREATE_ACOUNT,
+		MSG_CREATE_ACOUNT_2,
+		MSG_CREATE_ACOUNT_FEEDBACK,
+		MSG_UPDATE_AVATAR,
+		MSG_UPDATE_AVATAR_FEEDBACK,
+		MSG_LOGOUT,
+		MSG_GAME_CHANNEL_DATA,
+		MSG_GAME_CHANNEL_FEEDBACK,	
+		MSG_GAME_LOBBY_DATA,
+		MSG_GAME_LOBBY_FEEDBACK,	   
+		   
+		MSG_SET_ID_GAME,
+		MSG_LOGIN_GAME,
+		MSG_LOGIN_GAME_FEEDBACK,
+		
+		// stores
+		MSG_PROPS_DATA,
+		MSG_PROPS_LIMIT_CHANGE,
+		MSG_PROPS_FEEDBACK,
+		MSG_BUY_PROPS_ERROR,
+		MSG_BUY_PROPS,
+		MSG_USER_PROPS,
+		MSG_SPECIAL_AVATAR_ORDER,
+		
+		// lobby 
+		MSG_SEL_GAME	,
+		MSG_SEL_GAME_FEEDBACK	,
+		MSG_BACK_GAME	,
+		MSG_SEL_LOBBY	,
+		MSG_SEL_LOBBY_FEEDBACK	,
+		MSG_BACK_LOBBY	,
+		MSG_LOBBY_NEW_PLAYER	,
+		MSG_LOBBY_NEW_PLAYER_LIST	,
+		MSG_DESK_DATA	,
+		MSG_LOBBY_READY	,
+		
+		MSG_LOBBY_PEOPLE		,
+		MSG_NEWS_LINK		,
+		
+		MSG_CHANGE_STATUS	,
+		MSG_CHANGE_STATUS_ALL_SERVER	,
+		MSG_CHARACTER_SEL	,
+		MSG_REMIT_MONEY	,
+		MSG_STATUS_UPDATE	,
+		MSG_SEARCH_PLAYER	,
+		
+		MSG_PREPARE_DESK_ASK	,
+		MSG_PREPARE_DESK	,
+		MSG_SET_DESK_DONE	,
+		
+		MSG_JOIN_DESK	,
+		MSG_JOIN_DESK_FAIL	,
+		
+		MSG_JOIN_PLAYING_DESK_ASK	,
+		MSG_JOIN_PLAYING_DESK	,
+		MSG_OUT_DESK	,
+		MSG_SET_ALLOW_COM_JOIN	,
+		
+		MSG_ASK_COMPUTER	,
+		
+		// game
+		MSG_LETS_GO	,
+		MSG_PLAY_READY	,
+		MSG_TOO_LATE	,
+		MSG_INGAME_DATA	,
+		
+		MSG_GIVEUP_JOIN_PLAYING_DESK	,
+		MSG_JOIN_PLAYING_DESK_HODE	,
+		MSG_JOIN_PLAYING_DESK_OK	,
+		MSG_JOIN_PLAYING_DESK_DONE	,
+		
+		MSG_JOIN_PLAYING_DESK_WAIT	,
+		MSG_JOIN_PLAYING_DESK_CANCEL	,
+		
+		MSG_JOIN_PLAYER_AVATAR	,
+		MSG_PREPARE_AND_SET_DESK_DONE	,		
+		MSG_AUTO_JOIN_DESK	,	
+		
+		// lobby friends
+		MSG_INVITE_ASK,
+		MSG_INVITE_RESULT,
+		MSG_REFUSE_INVITE,
+		MSG_FRIEND_LIST,
+		MSG_FRIEND_NONE,
+		MSG_LOBBY_PLAYER_INFO_ASK,
+		MSG_LOBBY_PLAYER_INFO,
+		MSG_LOBBY_WHERE_IS_ASK,
+		MSG_LOBBY_WHERE_IS_INFO,
+		MSG_ASK_MAKE_FRIEND,
+		MSG_ASK_MAKE_FRIEND_RESULT,
+		MSG_ASK_PROPS	,
+		MSG_ASK_BROADCAST	,
+		MSG_ASK_FRIENDLIST	,
+		MSG_ASK_GAMEAREA	,
+		MSG_ASK_FAMILY,
+		
+		MSG_LOBBYNEWS	,
+		MSG_FAMILY	,
+		MSG_MACHANG_TAI_DATA	,
+		
+		// chat
+		
+		MSG_CHAT_GM	,
+		MSG_CHAT_LOBBY	,
+		MSG_CHAT_LOBBY_ONE	,
+		MSG_CHAT_GAME	,
+		MSG_VOICE	,
+		MSG_FACE	,
+		
+		MSG_BROADCAST	,
+				
+		MSG_CALL_GM	,
+		MSG_CHAT_LOBBY_ALL_SERVER	,
+		MSG_CHAT_LOBBY_ONE_ALL_SERVER	,
+		MSG_CHAT_GAME_ALL_SERVER	,
+		MSG_CHAT_GM_ALL_SERVER	,
+		MSG_CALL_GM_ALL_SERVER	,
+		MSG_CALL_CHEER	,		
+		
+		MSG_START_GAME	,
+		MSG_START_GAME_FAIL	,
+		MSG_ENDGAME_RESULT_FEEDBACK	,
+		MSG_SIMPLE_RESULT_FEEDBACK	,
+		MSG_ENDGAME_RESULT_OTHERDESK	,
+		MSG_CHECK_WIN_DONE	,
+		MSG_AGAIN_YESNO	,
+		MSG_FINAL_YESNO	,
+		MSG_ROUND_AGAIN_RESULT	,
+		
+		// in game server 1
+		
+		MSG_COMPUTER_AI			          ,
+		MSG_SEAT_OK				          ,
+		MSG_OUT_GAME_NOW		          ,
+		MSG_OUT_GAME_LATTER		          ,
+		MSG_OUT_GAME_RELEASED	          ,
+		MSG_NEWGAME_DATA			      ,	
+		MSG_NEWGAME_DATA_POKER	          ,
+		MSG_NEWGAME_DATA_MACHANG  	      ,
+		MSG_NEWGAME_DATA_CHESS	          ,
+		MSG_RECEIPT_NEWGAME_DATA	      ,
+		MSG_NEXTGAME_DATA		          ,
+		MSG_RECEIPT_NEXTGAME_DATA	      ,
+		MSG_GET_ASK_NEWGAME_DATA	      ,
+		MSG_TAKE_SEQ_CARD		          ,
+		MSG_SEQ_TAKE_DONE		          ,
+		MSG_RECEIPT_SEQ_TAKE_DONE	      ,
+		MSG_OK_WASH_CARD			      ,
+		MSG_RECEIPT_SEQ_WASH_CARD	      ,
+		MSG_OK_DISPATCH_CARD		      ,
+		MSG_RECEIPT_DISPATCH_DONE	      ,
+		MSG_GET_OK_DISPATCH_CARD	      ,
+		MSG_OK_DISPATCH_TABLE		      ,
+		MSG_RECEIPT_DISPATCH_TABLE	      ,
+		MSG_CHANGE_ONE_CARD		          ,
+		MSG_CHANGE_CARD_FINAL  	          ,
+		MSG_PASS					      ,
+		
+		MSG_NEXT_TURN			          ,
+		MSG_GAME_SEL_NEXT		          ,
+		
+		// in game server 2
+		MSG_CARD_ARRIVE			          ,
+		MSG_CARD_GET				      ,
+		MSG_OUT_CARD				      ,
+		MSG_OUT_SEL_CARD			      ,
+		MSG_GAME_OUT_CARD		          ,
+		MSG_RECEIPT_OUT_CARD		      ,
+		MSG_PRESS_HAND			          ,
+		MSG_COVER_HAND			          ,
+		MSG_ANNOY_PRESS_HAND		      ,
+		MSG_PRESS_RESULT			      ,
+		MSG_RECEIPT_PRESS_RESULT	      ,
+		MSG_COVER_SEL_CARD		          ,
+		MSG_POKER7_4K_REWASH		      ,
+		
+		MSG_COMPARE_RESULT		          ,
+		MSG_RECEIPT_COMPARE_DONE	      ,
+		MSG_WANT_MORE_CARD		          ,
+		MSG_WANT_NOMORE			          ,
+		MSG_WANT_DOUBLE_BET		          ,
+		MSG_WANT_BUY_SAFE        	      ,
+		MSG_WANT_SPARE_CARD		          ,
+		MSG_SPARE_CARD_ARRIVE	          ,
+		MSG_REWASH_DATA			          ,
+		MSG_RECEIPT_REWASH_CARD	          ,
+		MSG_AUTO_CARD_OUT		          ,
+		MSG_CARD_MATCH			          ,
+		
+		MSG_FOLLOW				          ,
+		MSG_DROP					      ,
+		MSG_DICE_BOSS			          ,
+		MSG_BOSS_OPEN_DOOR		          ,
+
+		MSG_BU					          ,
+		MSG_RESP_ABLE			          ,
+		MSG_EAT					          ,
+		MSG_PON					          ,
+		MSG_GUN					          ,
+		MSG_HU					          ,
+		MSG_HEAR					      ,
+		MSG_NOTHING				          ,
+		
+		MSG_GET_CHESS			          ,
+		MSG_GET_BACK				      ,
+		
+		MSG_ALL_BU_DONE			          ,
+		MSG_GUN_GET_BACK			      ,
+		MSG_BADEAT				          ,
+		MSG_HEAR_AFTER_OUT_CHESS	      ,
+		MSG_BAD_ACTIVE_HAPPEN	          ,
+		MSG_PEACE_ENDING			      ,
+		MSG_OPEN_CHESS			          ,
+		
+		MSG_RECEIPT_CHESS		          ,
+		MSG_LOTO					      ,
+		MSG_LOTO_DONE			          ,
+		MSG_UPGRADE				          ,
+		MSG_DEGRADE				          ,
+		MSG_MONEY_ADJ			          ,
+		MSG_MONEY_ADJ_3			          ,
+		MSG_FALLMONEY			          ,
+		MSG_ACTIVE_INFO			          ,
+		MSG_QUIZ					      ,
+		MSG_BONUS_INFO			          ,
+		MSG_BONUS_POINT_ADJ		          ,
+		MSG_JOIN_FIGHT			          ,
+		MSG_FIGHT_START			          ,
+		MSG_FIGHT_END			          ,
+		MSG_FIGHT_TOO_FEW_PLAYER	      ,
+		MSG_FIGHT_RANKER			      ,
+		
+		// fruit
+		
+		MSG_NEWGAME_DATA_FRUIT 	          ,
+		MSG_FRUIT_USER_BET_DATA	          ,
+		MSG_FRUIT_RESULT			      ,
+		MSG_FRUIT_NEXT_GAME		          ,
+		MSG_FRUIT_SPECIAL_PRICE	          ,
+		MSG_FRUIT_OUT_GAME		          ,
+		MSG_FRUIT_DESK_INFO		          ,
+		
+		// merry
+		
+		MSG_NEWGAME_DATA_MERRY 	          ,
+		MSG_MERRY_USER_BET_DATA	          ,
+		MSG_MERRY_RESULT			      ,
+		MSG_MERRY_NEXT_GAME		          ,
+		MSG_MERRY_SPECIAL_PRICE	          ,
+		MSG_MERRY_OUT_GAME		          ,
+		MSG_MERRY_DESK_INFO		          ,
+		MSG_MERRY_MISSION_DONE	          ,
+		
+		MSG_FREE_GAME_START		          ,
+		MSG_FREE_GAME_END		          ,
+		MSG_CRAZY_GAME_START		      ,		
+		MSG_CRAZY_GAME_END		          ,
+		
+		// table & guess
+		MSG_TABLE_GAME_GUESS	          ,
+      	MSG_DOUBLE_BET				      ,          
+      	MSG_DOUBLE_RESULT		          ,          
+      	MSG_DOUBLE_ADD				      ,   
+		
+      	MSG_NEWGAME_DATA_GUESS 	          ,
+		MSG_GUESS_USER_BET_DATA	          ,
+		MSG_GUESS_COM			          ,
+		MSG_GUESS_RESULT			      ,
+		MSG_GUESS_NEXT_GAME		          ,
+		MSG_GUESS_SPECIAL_PRICE	          ,
+		MSG_GUESS_OUT_GAME		          ,
+		
+		// GM
+		MSG_BORROW_DESK_ASK		          ,
+		MSG_BORROW_DESK		        	  ,
+		MSG_BORROW_DESK_CANCEL	          ,
+		MSG_BORROW_PASSWORD_OFF	          ,
+		MSG_CHEAT_INFO			          ,
+		MSG_GM_VIEW_DESK_ASK		      ,
+		MSG_GM_VIEW_DESK_END		      ,
+		MSG_GM_VIEW_DESK_REFUSE	          ,
+		MSG_KICKOUT_SOMEONW		          ,
+		MSG_KICKOUT_EVERYONE		      ,
+		MSG_SOMEONE_CHAT_OFF		      ,
+		MSG_SOMEONE_CHAT_ON		          ,
+		MSG_SHUTDOWN_3_MIN		          ,
+		MSG_SHUTDOWN_FINAL		          ,
+		
+		// supervisor
+		MSG_CONNECT_TEST			      ,
+		MSG_CONNECT_TEST_USER	          ,
+		MSG_CONNECT_TEST_RESP	          ,
+		
+		MSG_PING					      ,
+		
+		// Little Game
+		MSG_GAME_ROLLING			      ,
+		
+		MSG_GAME_HUWHAT			          ,
+		MSG_GAME_HUWHAT_RANK		      ,
+		MSG_GAME_HUWHAT_RECORD	          ,
+		
+		MSG_GAME_LIGU_LIGU		          ,
+		MSG_GAME_LIGU_LIGU_RANK	          ,
+		MSG_GAME_LIGU_LIGU_RECORD	      ,
+		
+		MSG_GAME_BEST_TROW		          ,
+		MSG_GAME_BEST_TROW_RANK	          ,
+		MSG_GAME_BEST_TROW_RECORD	      ,
+		
+		MSG_GAME_RUSSIA			          ,
+		MSG_GAME_RUSSIA_RANK		      ,
+		MSG_GAME_RUSSIA_RECORD	          ,
+		
+		MSG_GAME_FINDSAMEPEOPLE	          ,
+		MSG_GAME_FINDSAMEPEOPLE_RANK	  ,
+		MSG_GAME_FINDSAMEPEOPLE_RECORD    ,
+		
+		MSG_GAME_POKEPOKEFUN		      ,
+		MSG_GAME_POKEPOKEFUN_TABLE       ,
+		MSG_GAME_POKEPOKEFUN_RESULT      ,
+		
+		MSG_GAME_WHERE_IS_FA		      ,
+		MSG_GAME_WHERE_IS_FA_RANK	      ,
+		MSG_GAME_WHERE_IS_FA_RECORD      ,
+		
+		
+		// wedding game
+		MSG_NEWGAME_DATA_WEDDING         ,
+		MSG_TGS_PASSWORD					  ,
+		MSG_HAPPY_NEW_YEAR_START		  ,
+		MSG_HAPPY_NEW_YEAR_END			  ,
+		MSG_HAPPY_NEW_YEAR_RESULT		  ,
+		MSG_CUPID_START					  ,
+		MSG_CUPID_END					  ,
+		MSG_CUPID_RESULT					  ,
+		
+		
+		// Club carnation 
+		MSG_POSTCARD                ,
+      	MSG_VIEWCHESS_LIST_ASK      ,
+      	MSG_VIEWCHESS_LIST_NUM      ,
+      	MSG_VIEWCHESS_LIST          ,
+      	MSG_VIEWCHESS_DETAIL_ASK    ,
+      	MSG_VIEWCHESS_DETAIL        ,
+      	MSG_GAME_LEVEL              ,
+      	
+		// Club Charm
+	  	MSG_RANK                    ,
+      	MSG_RANK_LIST               ,
+      	MSG_MISSION                 ,
+      	MSG_MISSION_JOIN            ,
+      	MSG_MISSION_COMPLETE        ,
+      	MSG_MISSION_STATUS          ,
+      	
+		// Fanclub
+		MSG_FANSCLUB_JOIN           ,
+      	MSG_FANS_SUPPORT_ADJ        ,
+      	MSG_FANS_STAR_DIARY_ASK     ,
+      	MSG_FANS_STAR_DIARY_DATA    ,
+      	MSG_FANS_REVIVE             ,
+      	
+		// Badge
+		MSG_BADGE                   ,
+		MSG_BADGE_MATCH             ,
+      	MSG_BADGE_CHANGE            ,
+		
+		// Future star competition
+		MSG_ASK_FUTURE_STAR         ,
+		MSG_FUTURE_STAR_DATA        ,
+		
+		
+		// Trade
+		MSG_ASK_RATE_GASH_TO_GOLD 	,
+		MSG_ASK_RATE_GOLD_TO_LOTO 	,
+		MSG_ASK_TRADE_SETTING 		,
+		MSG_ASK_TRADE_RECORD 		,
+		MSG_TRADE_RECORD_OUT 		,
+		MSG_TRADE_RECORD_IN 		,
+		MSG_TRADE_SUCCESS 			,
+		MSG_TRADE_GASH_TO_GOLD_SUCCESS,
+		MSG_FRUIT_WINMONEY_TOP_ONE  ,
+		
+		// Texas
+		MSG_TEXAS_CALL,
+		MSG_RECEIPT_TEXAS_CARD,
+		MSG_TEXAS_NEXT_TURN,
+		
+		//////////////////////////////////////
+		// Animal Circus Game
+		MSG_NEWGAME_DATA_ANIMAL_CIRCUS     ,
+		MSG_ANIMAL_CIRCUS_USER_BET_DATA    ,
+		MSG_ANIMAL_CIRCUS_RESULT           ,
+		MSG_ANIMAL_CIRCUS_NEXT_GAME        ,
+		MSG_ANIMAL_CIRCUS_SPECIAL_PRICE    ,
+		MSG_ANIMAL_CIRCUS_OUT_GAME         ,
+		MSG_ANIMAL_CIRCUS_DESK_INFO        ,
+		MSG_ANIMAL_CIRCUS_MISSION_DONE    ,
+		
+		//////////////////////////////////////
+		// Race Game
+		MSG_NEWGAME_DATA_RACE            ,
+		MSG_RACE_USER_BET_DATA           ,
+		MSG_RACE_ASK_DATA                ,
+		MSG_RACE_DATA_NEW_PLAYER         ,
+		MSG_RACE_DATA_UPDATE             ,
+		MSG_RACE_DATA_NEW_ROUND          ,
+		MSG_RACE_ORDER                   ,
+		MSG_RACE_PREPARE                 ,
+		MSG_RACE_PLAYRECORD              ,
+		MSG_RACE_PLAYRECORD_FEEDBACK     ,
+		MSG_RACE_RESULT                  ,
+		MSG_RACE_RESULT_FEEDBACK         ,
+		MSG_RACE_NEXT_GAME               ,
+		MSG_RACE_SPECIAL_PRICE           ,
+		MSG_RACE_OUT_GAME                ,
+		
+		
+		//////////////////////////////////////
+		// From Web Interface
+		MSG_USER_ACTION   ,
+		
+		MSG_BADGE_NONE,
+		
+		//////////////////////////////////////
+		MSG_ASK_BUYABLEITEM,
+		MSG_BUYABLEITEM,
+		MSG_PAY_GOLD_BUY_ITEM,
+		MSG_END_GAME_ADD_EXP,      
+		
+		MSG_ASK_IAP_ITEM,
+		MSG_IAP_ITEM,
+		MSG_PAY_CASH_BUY_GOLD,
+		MSG_REMOTE_DATA,
+		
+		MSG_SUPERVISOR_ACTION,
+		
+		// Fruit Fallmoney Game         
+		MSG_FRUIT_FALLMONEY_START          ,
+		MSG_FRUIT_FALLMONEY_END            ,
+
+		// Fruit Round Game         
+		MSG_FRUIT_ROUND_GAME_START          ,
+		MSG_FRUIT_ROUND_GAME_END            ,
+
+		MSG_STAY_BONUS,
+		MSG_STAY_BONUS_DONE,
+		
+		MSG_BORROW_FREE,
+		MSG_BORROW_DESK_TIME,
+		
+		MSG_USER_STATUS_UPDATE_SUCCESS,
+		
+		//////////////////////////////////////
+		// Achievement
+		MSG_ACHIEVEMENT_DONE,
+		MSG_ACHIEVEMENT_ASK,
+		MSG_ACHIEVEMENT_INFO,
+		MSG_ASK_ACHIEVEMENT_LIST,
+		MSG_ACHIEVEMENT_LIST,
+		MSG_ACHIEVEMENT_REQUEST,
+		MSG_ACHIEVEMENT_GOT,
+		
+		//Remote Joint
+		MSG_REMOTE_PLAYING_DESK_ASK,
+		MSG_REMOTE_PLAYING_DESK,
+		MSG_REMOTE_DESK_FAIL,
+		
+		MSG_GIVEUP_REMOTE_PLAYING_DESK,
+		MSG_REMOTE_PLAYING_DESK_HODE,
+		MSG_REMOTE_PLAYING_DESK_OK,
+		MSG_REMOTE_PLAYING_DESK_DONE,
+		MSG_REMOTE_PLAYING_DESK_WAIT,
+		MSG_REMOTE_PLAYING_DESK_CANCEL,
+		MSG_REMOTE_PLAYER_AVATAR,
+		MSG_PREPARE_HOME_DESK,
+		MSG_JOIN_HOME_DESK,
+		
+		//Ad
+		MSG_AVATAR,
+		
+		//Bonus
+		MSG_SLOT_BONUS_RESULT,
+		
+		//GM Bonus withdrawal
+		MSG_WITHDRAW_REQUEST,
+		MSG_WITHDRAW_REPONE,
+		
+		MSG_SLOT_BONUS_COMPARE_VALUE,
+		MSG_ASK_NOTICEBOARD,
+		MSG_NOTICEBOARD,
+		MSG_NEW_RANDOM_NAME,
+		MSG_NEW_RANDOM_NAME_SURE,
+		MSG_REGET_USER_MONEY,
+		
+		MSG_ASK_RANK_INFO,
+        MSG_RET_RANK_INFO,
+		MSG_BUY_WEAPON,
+		MSG_ASK_SETTLE,
+		MSG_RET_SETTLE,
+		MSG_ASK_USER_GAMEMSG,
+		MSG_RET_USER_GAMEMSG,
+		MSG_ASK_NEED_SCORE,
+        MSG_RET_NEED_SCORE,
+		
+		MSG_PAY_CASH_BUY_GOLD_SUCCESS,
+		
+		MSG_VOTE,
+        MSG_ASK_VOTE,
+        MSG_RET_VOTE,
+		
+		MSG_USER_PASSWORD,
+		MSG_PAY_GOLD,
+       	MSG_PAY_GOLD_RESP,
+		
+		MSG_ASK_BORROW_INFO,
+		MSG_SET_MSGFLAG,
+		
+		MSG_ASK_FACEBOOK_PAGE_LIKE,
+		MSG_RET_FACEBOOK_PAGE_LIKE,
+		MSG_ASK_FACEBOOK_SHARE,
+		MSG_GET_FACEBOOK_SHARE,
+		MSG_FACEBOOK_SHARE_IN_GAME,
+		MSG_FACEBOOK_SHARE_IN_LOBBY,
+		
+		//=============================  ⒚斤埂硉麼菴 Start ==============================
+		MSG_FFTG_ASK_RANK_INFO,
+        MSG_FFTG_RET_RANK_INFO,
+		MSG_FFTG_ASK_SETTLE,
+		MSG_FFTG_RET_SETTLE,
+		MSG_FFTG_ASK_USER_GAMEMSG,
+		MSG_FFTG_RET_USER_GAMEMSG,
+		//=============================  ⒚斤埂硉麼菴 End ==============================
+		
+       	MSG_FFTG_PAY_CASH_BUY_SONG,
+       	MSG_FFTG_PAY_CASH_BUY_SONG_SUCCESS,
+       		
+		
+		MSG_MAX		,
+	};
+	
+	public enum RETURN_LIST : short {
+		RET_ACCEPT					,
+		RET_UNKNOW_ERROR				,
+		RET_INDX_ERROR				,
+		RET_SQL_ERROR					,
+		RET_NICKNAME_ERROR			,
+		RET_PASSWORD_ERROR			,
+		RET_STATUS_ERROR				,
+		RET_FULL_ERROR				,
+		RET_PROPS_FULL_ERROR			,
+		
+		RET_PROPS_FULL_ERROR2			,
+		RET_MONEY_EMPTY_ERROR			,
+		RET_UPGRADE_LEVEL_15			,
+		RET_UPGRADE_MONEY_TOO_SMALL	,
+		RET_UPGRADE_WIN_LESS			,
+		RET_UPGRADE_WIN_KEEP_LESS		,
+		RET_UPGRADE_WIN_RATE_LESS	,
+		RET_UPGRADE_SPECIAL1_LESS	,
+		RET_UPGRADE_SPECIAL2_LESS	,
+		RET_VERSION_ERROR			,
+		
+		RET_RAS_ERROR				,
+		RET_NICKNAME_ERROR_2			,
+		RET_MEMBER_ERROR				,
+		RET_MEMBER_LOCK				,
+		RET_MEMBER_MALYSIA_INTO_TAIWAN,
+		RET_MEMBER_TAIWAN_INTO_MALYSIA,
+		RET_FIGHTAREA_PREPARE		,
+		RET_FIGHTAREA_ERROR			,
+		RET_FIGHTAREA_END			,
+		RET_FIGHTAREA_NOT_JOIN		,
+		
+		RET_FIGHTAREA_JOIN_ALREADY	,
+		RET_FIGHTAREA_NOT_JOIN_10_MIN	,
+		RET_NO_AVATAR				,
+		
+		
+		RET_LIMIT_VERSION			,
+		RET_AVATAR_LESS				,
+		
+		RET_OUTGAMENOW				,
+		
+		RET_ACCEPT_WITH_LOSE_PLAYER	,
+		RET_ACCEPT_WITH_BONUS		,
+		RET_ACCEPT_WITH_GIFT			,
+		RET_ACCEPT_WITH_BIRTHDAY		,
+		RET_NON_RECONIZE				,
+		RET_TRADEMONEY_LESS			,
+		RET_NON_FAMILY					,
+		RET_TRADEMONEY_LIMIT				,
+		
+		RET_MONEY_TOO_FEW					,
+		RET_MONEY_TOO_MUCH				,
+		RET_LEVEL_TOO_FEW					,
+		RET_LEVEL_TOO_MUCH				,
+		RET_GASH_AUTHENTICATION_WRONG	,
+		RET_CLUBONE_REGISTER_USER_ERROR	,
+		RET_CLUBONE_GET_PLAYER_INFO_ERROR,
+		RET_CLUBONE_WITHDRAW_OTP_ERROR	,
+		
+		
+	};
+	public enum RETURN_LIST_LOBBY : short {
+		RET_ACCEPT					,
+		RET_AUT_ERROR				,
+		RET_AUT_PASSWORD_ERROR		,
+		RET_AUT_ACCOUNT_ERROR		,
+		RET_SQL_ERROR				,
+		RET_PI_NO_DATA				,
+		RET_MEMBER_NO_DATA			,
+		RET_MEMBER_LOCK				,
+		RET_ACCOUNT_LOGIN_ALREADY	,
+		RET_COM_TAKE_NOW				,
+
+		RET_SQL_ERROR_PI				,
+		RET_STATUS_ERROR				,
+		RET_VERSION_ERROR			,
+		RET_FULL_ERROR				,
+		RET_LIMIT_IP_ERROR			,
+		RET_AUT_UNKNOW_ERROR		,
+		RET_NO_TEST_ACCOUNT			,
+		RET_GAME_MISMATCH			,
+		RET_PLATFORM_ERROR			,
+		RET_ACCEPT_NEW_ACCOUNT		,
+	}
+};
