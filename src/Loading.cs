@@ -94,6 +94,7 @@ public class Loading : MonoBehaviour
 
     private void ShowText(string str)
     {
+        label.GetComponent<Text>().text = str;
     }
 
 

@@ -49,6 +49,11 @@ public class ReadTempoFile : MonoBehaviour
 	
 	void Update ()
 	{
+		if (SQL_PlayerInfo.GetSongDataflag)
+		{
+			SQL_PlayerInfo.GetSongDataflag = false;
+			Application.LoadLevel(GameData.SceneName);
+		}
 	}
 	
 	/*取得SongData(電腦)_Single*/

@@ -75,7 +75,11 @@ public class Sound : MonoBehaviour {
 	
 	public void LoadMuisc(int waveNo)
 	{
-		MusicAudioClip =  SQL_PlayerInfo.GetInstance().LanteTorAssetBundle[waveNo-1].LoadAsset("M_Music0"+waveNo) as AudioClip;
+		if (SQL_PlayerInfo.GetInstance().FuFuAssetBundle[waveNo-1] == null)
+		{
+			SQL_PlayerInfo.GetInstance().FuFuAssetBundle[waveNo-1] = AssetBundle.LoadFromFile(Application.streamingAssetsPath + "/M_Music0" + waveNo);
+		}
+		MusicAudioClip =  SQL_PlayerInfo.GetInstance().FuFuAssetBundle[waveNo-1].LoadAsset("M_Music0"+waveNo) as AudioClip;
 	}
 
     // Update is called once per frame
