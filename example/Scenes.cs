@@ -180,7 +180,7 @@ public static class Scenes
 		Add<Button>("Button_SongNum01", uiMain);
 		uiMain.AddComponent<UIMain>();
 		TEST2 list = Add<TEST2>("List");
-		list.m_scrollView = Add<Scrollbar>("Scrollbar", list.gameObject);
+		list.m_scrollView = Add<Scrollbar>("Scrollbar");
 		Objs("Item", 3, list.gameObject);
 	}
 

@@ -266,7 +266,6 @@ public class JFSocket
 			clientSocket.Shutdown(SocketShutdown.Both);
 			clientSocket.Close();
 		}
-		clientSocket = null;
 	}
 
 	/// <summary>

@@ -12,6 +12,8 @@ public static class Game
 {
 	public static void Start(string scene)
 	{
+		Application.Quit();
+		Engine.Frame(0f);
 		GameData.InitData();
 		typeof(SQL_PlayerInfo).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		FieldInfo socket = typeof(JFSocket).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
@@ -19,6 +21,7 @@ public static class Game
 		{
 			((JFSocket)socket.GetValue(null)).Closed();
 			socket.SetValue(null, null);
+			Thread.Sleep(100);
 		}
 		Scenes.Register();
 		Engine.Start(scene);
@@ -29,22 +32,22 @@ public static class Game
 		get { return SceneManager.GetActiveScene().name; }
 	}
 
-	// Runs frames of 1/60 s until the condition holds; with sockets in play each frame also waits a little real time.
+	// Runs frames of 1/60 s until the condition holds after one; with sockets in play each frame also waits a little real time.
 	public static bool RunUntil(Func<bool> condition, float seconds = 30f)
 	{
 		for (int frame = 0; frame < seconds * 60; frame++)
 		{
-			if (condition())
-			{
-				return true;
-			}
 			Engine.Frame(1f / 60f);
 			if (JFSocketOpen)
 			{
 				Thread.Sleep(2);
 			}
+			if (condition())
+			{
+				return true;
+			}
 		}
-		return condition();
+		return false;
 	}
 
 	public static void Run(float seconds)
