@@ -223,12 +223,15 @@ public static class Scenes
 		{
 			game.Hit_Event[i] = Prefab("Hit_Event" + i);
 		}
+		// The note's hit animation stops it scoring (TempoMove state 3) as it flies on.
+		AnimationClip tempoHit = new AnimationClip();
+		tempoHit.SetCurve("", typeof(TempoMove), "MoveStatus", AnimationCurve.Constant(0f, 0.3f, 3f));
 		game.hit_ball_Type = new GameObject[5];
 		for (int i = 0; i < 5; i++)
 		{
 			GameObject note = Prefab("Tempo" + i);
 			note.AddComponent<TempoMove>();
-			note.AddComponent<Animation>();
+			note.AddComponent<Animation>().AddClip(tempoHit, "TempoHit");
 			Add<SpriteRenderer>("Skin", note);
 			game.hit_ball_Type[i] = note;
 		}

@@ -309,17 +309,17 @@ public class MainGameControl : MonoBehaviour {
 								Tempo[GameData.HitControlCount[0]].hit_ball_A.Play ("TempoHit");
 								Instantiate (Hit_Event[GameData.SongScene]);
 							}
-							hitscore = TempoScore[GameData.Difficult-1,Appraisal_value-1,Tempo[GameData.HitCountNow[0]].type];
+							hitscore = TempoScore[GameData.Difficult-1,Appraisal_value-1,Tempo[GameData.HitControlCount[0]].type-1];
 							
 							GameData.PlayerHit++;
 							GameData.HitControlCount[0]++;
 
 						} else {//不符合顯示Miss
 							//判定失敗
+							hitscore = TempoScore[GameData.Difficult-1,Appraisal_value-1,Tempo[GameData.HitControlCount[0]].type-1];
 							PlayFail(GameData.HitControlCount[0]);                      //Miss時計數器
 							
 							Instantiate (Appraisal[2], HitPos.transform.position, HitPos.transform.rotation);
-							hitscore = TempoScore[GameData.Difficult-1,Appraisal_value-1,Tempo[GameData.HitCountNow[0]].type];
 						}
 					}
 					

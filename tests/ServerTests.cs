@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -106,6 +107,113 @@ public class ServerTests : IDisposable
 		Assert.Equal("Name2004", names[1].text.TrimEnd('\0'));
 		Assert.False(GameObject.Find("Ranking").GetComponent<GameRankControl>().RankPlane[0].activeSelf);
 		Assert.True(GameObject.Find("Ranking").GetComponent<GameRankControl>().RankPlane[1].activeSelf);
+	}
+
+	static void Menu(string message, object value = null)
+	{
+		GameObject.Find("GameMenu").SendMessage(message, value);
+		Game.Run(0.1f);
+	}
+
+	static void ToMenu()
+	{
+		Login(null);
+		Assert.True(Game.RunUntil(() => Game.Scene == "GameMenu"));
+		Assert.True(Game.RunUntil(() => Game.Find<Button>("Button_Store").interactable));
+	}
+
+	[Fact]
+	public void SongSelectLeadsToPreload()
+	{
+		ToMenu();
+		Menu("Button_SongNum", 11);
+		Assert.Equal("SE_M_Error", Game.Find<AudioSource>("Once Audio").clip.name);
+		Assert.Equal(0, GameMenu.GameMenu_Status);
+		Menu("Button_SongNum", 2);
+		Assert.NotNull(GameObject.Find("Panel_Difficult"));
+		Menu("Button_MenuRetrun");
+		Assert.Null(GameObject.Find("Panel_Difficult"));
+		Assert.NotNull(GameObject.Find("Panel_Song"));
+		Menu("Button_SongNum", 2);
+		Menu("Button_Diffcult", 3);
+		Assert.True(Game.RunUntil(() => Game.Scene == "MainGame"));
+		Assert.Equal("Song 2", GameData.GetInstance().SongName);
+		Assert.Equal(3, GameData.GetInstance().Difficult);
+	}
+
+	[Fact]
+	public void TheStoreShowsTheSongsAndAnUnpaidPurchaseCloses()
+	{
+		ToMenu();
+		Menu("Button_Store");
+		Assert.Equal(new[] { "number05_0", "number05_3", "number05_0", "number05_1" }, new[] { "MusicMax_1", "MusicMax_2", "PlayerMusicNum_1", "PlayerMusicNum_2" }.Select(n => Game.Find<Image>(n).sprite.name));
+		Menu("Button_product", 0);
+		Assert.NotNull(GameObject.Find("Panel_Buy"));
+		Menu("Button_Yes");
+		Assert.Null(GameObject.Find("MessageBoxBackground"));
+		Menu("Button_No");
+		Assert.Null(GameObject.Find("Panel_Buy"));
+		Assert.NotNull(GameObject.Find("Panel_Store"));
+		Assert.Equal(5, GameMenu.GameMenu_Status);
+	}
+
+	[Fact]
+	public void APaidPurchaseOpensTwentyMoreSongs()
+	{
+		FieldInfo paid = typeof(Billing).GetField("paid", BindingFlags.NonPublic | BindingFlags.Static);
+		paid.SetValue(null, true);
+		try
+		{
+			ToMenu();
+			Menu("Button_Store");
+			Menu("Button_product", 0);
+			Menu("Button_Yes");
+			Assert.True(Game.RunUntil(() => SQL_PlayerInfo.GetInstance().Player_PaySong.All(p => p == 1)));
+			Assert.True(Game.RunUntil(() => !GameData.GetInstance().SongLockFlag[29]));
+			Game.Run(0.1f);
+			Menu("Button_SongNum", 19);
+			Assert.True(Game.RunUntil(() => Game.Scene == "MainGame"));
+			Assert.Equal(4, GameData.GetInstance().Difficult);
+		}
+		finally
+		{
+			paid.SetValue(null, false);
+		}
+	}
+
+	[Fact]
+	public void AutoPlayReachesTheResultAndTheRankingAndASecondSongStartsFresh()
+	{
+		ToMenu();
+		Menu("Button_SongNum", 1);
+		Menu("Button_Diffcult", 1);
+		Assert.True(Game.RunUntil(() => Game.Scene == "MainGame"));
+		Game.Run(0.1f);
+		Input.PressKey(KeyCode.A);
+		Assert.True(Game.RunUntil(() => Game.Scene == "GameResult"));
+		Assert.Equal(4, GameData.GetInstance().PlayerHit);
+		Assert.Equal(4, GameData.GetInstance().PlayerCombo_Max);
+		Assert.Equal(50, SQL_PlayerInfo.GetInstance().TotalScore);
+		Assert.True(Game.RunUntil(() => Game.Find<Button>("Button_ResultCheck").interactable));
+		Assert.Equal(new[] { "number04_0", "number04_5" }, new[] { "Score_1", "Score_2" }.Select(n => Game.Find<SpriteRenderer>(n).sprite.name));
+		Assert.Equal("number02_4", Game.Find<SpriteRenderer>("HighestCombo_1").sprite.name);
+		Assert.Equal("number02_1", Game.Find<SpriteRenderer>("HitPercent_4").sprite.name);
+		Assert.Equal("HitPercent_Rank4", Game.Find<SpriteRenderer>("HitPercent_Rank").sprite.name);
+		Assert.Equal(1f, Game.Find<Slider>("Slider").value);
+		GameObject.Find("GameResult").SendMessage("Button_ResultCheck");
+		Assert.True(Game.RunUntil(() => Game.Scene == "Ranking"));
+		Game.Run(0.02f);
+		GameRankControl rank = GameObject.Find("Ranking").GetComponent<GameRankControl>();
+		Assert.Equal("50", rank.RankTotalScore[0].text);
+		Assert.True(rank.RankPlane[0].activeSelf);
+		GameObject.Find("Ranking").SendMessage("Button_RankCheck");
+		Assert.True(Game.RunUntil(() => Game.Scene == "GameMenu"));
+		Game.Run(0.1f);
+		Menu("Button_SongNum", 1);
+		Menu("Button_Diffcult", 1);
+		Assert.True(Game.RunUntil(() => Game.Scene == "MainGame"));
+		Assert.Equal(0, GameData.GetInstance().PlayerScore);
+		Assert.Equal(4, GameData.GetInstance().HitMax[0]);
 	}
 }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -204,13 +205,71 @@ namespace UnityEngine
 		}
 	}
 
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+
+		public Keyframe(float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+		}
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = keys;
+		}
+
+		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
+		}
+	}
+
+	// A clip that animates script fields; playing it sets each field to its curve's last value.
+	public class AnimationClip : Object
+	{
+		internal readonly List<KeyValuePair<FieldInfo, AnimationCurve>> curves = new List<KeyValuePair<FieldInfo, AnimationCurve>>();
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add(new KeyValuePair<FieldInfo, AnimationCurve>(type.GetField(propertyName), curve));
+		}
+	}
+
 	public class Animation : Behaviour
 	{
 		public string playing;
+		public Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			clips[newName] = clip;
+		}
 
 		public bool Play(string animation)
 		{
 			playing = animation;
+			AnimationClip clip;
+			if (clips.TryGetValue(animation, out clip))
+			{
+				foreach (KeyValuePair<FieldInfo, AnimationCurve> curve in clip.curves)
+				{
+					foreach (Component component in gameObject.components)
+					{
+						if (curve.Key.DeclaringType.IsInstanceOfType(component))
+						{
+							curve.Key.SetValue(component, Convert.ChangeType(curve.Value.keys[curve.Value.keys.Length - 1].value, curve.Key.FieldType));
+						}
+					}
+				}
+			}
 			return true;
 		}
 	}
