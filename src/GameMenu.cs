@@ -82,6 +82,10 @@ public class GameMenu : MonoBehaviour {
 		productID=0;
 		//Data Pragram Setting
 		Menu_Pos=new float[30];
+		for(int i=0;i<30;i++)
+		{
+			Menu_Pos[i]=12*i;
+		}
 
 		// Digit sprites that NumberChange indexes directly by digit value 0 to 9.
 		s_Number=Resources.LoadAll<Sprite>("Number/number05");

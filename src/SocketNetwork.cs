@@ -762,7 +762,7 @@ public class SocketNetwork : MonoBehaviour {
 	public void SendMessage_AskNeedScore()
     {
 		Debug.Log ("Send Message_NeedScore");
-		int PacketSize = 20;
+		int PacketSize = 16;
 		
 		MemoryStream memStream = new MemoryStream ();
 		BinaryWriter Bw = new BinaryWriter (memStream);
@@ -840,7 +840,7 @@ public class SocketNetwork : MonoBehaviour {
 	public void SendMessage_BuyWeapon(int WeaponNo)
 	{
 		Debug.Log ("SendMessage_BuyWeapon");
-		int PacketSize = 40;
+		int PacketSize = 16;
 		
 		MemoryStream memStream = new MemoryStream ();
 		BinaryWriter Bw = new BinaryWriter (memStream);

@@ -215,6 +215,65 @@ public class ServerTests : IDisposable
 		Assert.Equal(0, GameData.GetInstance().PlayerScore);
 		Assert.Equal(4, GameData.GetInstance().HitMax[0]);
 	}
+
+	[Fact]
+	public void TheSendsNoScreenCallsKeepTheStreamInStep()
+	{
+		ToMenu();
+		SocketNetwork network = Game.Find<SocketNetwork>("GameLoading");
+		network.SendMessage_Vote(2);
+		network.SendMessage_AskVote();
+		network.SendMessage_FB_Page_Like(true);
+		network.SendMessage_PayCashBuyGold(30, 100, 0);
+		network.SendMessage_Receipt(4);
+		network.SendMessage_BuyWeapon(1);
+		SQL_PlayerInfo.GetInstance().GetRankDataFlag = false;
+		network.SendMessage_AskRankinfo();
+		Assert.True(Game.RunUntil(() => SQL_PlayerInfo.GetInstance().GetRankDataFlag));
+		network.SendMessage_AskNeedScore();
+		SQL_PlayerInfo.GetInstance().LocalScore = 7;
+		network.SendMessage_AskSettle();
+		Assert.True(Game.RunUntil(() => SQL_PlayerInfo.GetInstance().GetReslutDataFlag));
+		Assert.Equal(7, SQL_PlayerInfo.GetInstance().TotalScore);
+	}
+
+	[Fact]
+	public void TheWheelWrapsAndSnapsToTheNearestSlot()
+	{
+		ToMenu();
+		GameObject wheel = GameObject.Find("Music_UI");
+		GameMenu.SelectCount = 29;
+		GameObject.Find("Button_SelectMenu").SendMessage("Button_Right");
+		Assert.Equal(0, GameMenu.SelectCount);
+		GameObject.Find("Button_SelectMenu").SendMessage("Button_Left");
+		Assert.Equal(29, GameMenu.SelectCount);
+		Assert.Equal(348f, wheel.transform.localEulerAngles.y);
+		GameMenu menu = GameObject.Find("GameMenu").GetComponent<GameMenu>();
+		float[] angles = { 17f, 18f, 355f, 100f };
+		int[] slots = { 1, 2, 0, 8 };
+		for (int i = 0; i < angles.Length; i++)
+		{
+			wheel.transform.rotation = Quaternion.Euler(0, angles[i], 0);
+			menu.MenuCenter();
+			Assert.Equal(slots[i], GameMenu.SelectCount);
+		}
+	}
+
+	[Fact]
+	public void TheListAndTheClickListener()
+	{
+		ToMenu();
+		GameObject list = GameObject.Find("List");
+		Assert.NotNull(Game.Find<Button>("Item3"));
+		list.SendMessage("UpdateListItem", 3);
+		Assert.Equal(new[] { "0", "1", "2" }, Enumerable.Range(0, 3).Select(i => list.transform.GetChild(i).name));
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		GameObject.Find("Button_SongNum01").SendMessage("OnPointerClick");
+		Console.SetOut(console);
+		Assert.Contains("DoSomeThings", log.ToString());
+	}
 }
 
 // JFSocket splits what it reads into messages: a message split across reads, and two in one read.
