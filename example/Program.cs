@@ -50,7 +50,14 @@ public static class Program
 			if (command.Length > 0)
 			{
 				Console.WriteLine("> " + command);
-				Execute(command);
+				try
+				{
+					Execute(command);
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("can't do " + command + ": " + e.Message);
+				}
 			}
 		}
 	}

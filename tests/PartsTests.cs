@@ -27,6 +27,14 @@ public class PartsTests
 		return log.ToString();
 	}
 
+	static void WaitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 100 && !done(); i++)
+		{
+			System.Threading.Thread.Sleep(20);
+		}
+	}
+
 	static object Field(object target, string name)
 	{
 		return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
@@ -40,10 +48,7 @@ public class PartsTests
 		{
 			byte[] line = Encoding.ASCII.GetBytes("gsensor 1 0.1 1.000 -2.000 0 0");
 			device.Send(line, line.Length, "127.0.0.1", 11000);
-			for (int i = 0; i < 100 && doll.DollVector.x == 0; i++)
-			{
-				System.Threading.Thread.Sleep(20);
-			}
+			WaitFor(() => doll.DollVector.x != 0);
 		}
 		Assert.Equal(new Vector3(15, 30, 0), doll.DollVector);
 		Assert.True(doll.DollVector_Flag);
@@ -68,12 +73,10 @@ public class PartsTests
 				app.Send(say, say.Length, "127.0.0.1", 12340);
 				Assert.Equal(answers[i], Encoding.UTF8.GetString(app.Receive(ref from)));
 			}
+			System.Threading.Thread.Sleep(50);
 			byte[] data = Encoding.ASCII.GetBytes("D2_Data:1:2:3:4.5:6");
 			app.Send(data, data.Length, "127.0.0.1", 12340);
-			for (int i = 0; i < 100 && remote.moveVector.y == 0; i++)
-			{
-				System.Threading.Thread.Sleep(20);
-			}
+			WaitFor(() => remote.moveVector.y != 0);
 		}
 		Assert.Equal(new Vector3(1.5f, 6, 0), remote.moveVector);
 		Assert.True(remote.moveVector_Flag);

@@ -90,8 +90,9 @@ public class GameServer
 				}
 			}
 		}
-		catch (IOException)
+		catch (Exception e)
 		{
+			Console.WriteLine("[" + id + "] " + e.Message);
 		}
 		lock (players)
 		{

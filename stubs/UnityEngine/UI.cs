@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's UI and event system: the components keep their state for the host to show.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
 	public class Text : Behaviour
