@@ -95,12 +95,14 @@ public class PartsTests
 	{
 		try
 		{
-			Screen.SetResolution(1600, 1200, true);
+			Screen.width = 1600;
+			Screen.height = 1200;
 			Game.Start("TitleMenu");
 			Game.Run(0.02f);
 			Rect narrow = Game.Find<Camera>("Main Camera").rect;
 			Assert.Equal(new[] { 0f, 0.125f, 1f, 0.75f }, new[] { narrow.x, narrow.y, narrow.width, narrow.height });
-			Screen.SetResolution(2560, 1080, true);
+			Screen.width = 2560;
+			Screen.height = 1080;
 			Game.Start("TitleMenu");
 			Game.Run(0.02f);
 			Rect wide = Game.Find<Camera>("Main Camera").rect;
@@ -110,7 +112,8 @@ public class PartsTests
 		}
 		finally
 		{
-			Screen.SetResolution(1920, 1080, true);
+			Screen.width = 1920;
+			Screen.height = 1080;
 		}
 	}
 

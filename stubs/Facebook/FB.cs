@@ -6,7 +6,6 @@ using Facebook;
 public enum HttpMethod
 {
 	GET,
-	POST,
 }
 
 public class FBResult

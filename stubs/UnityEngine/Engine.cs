@@ -373,11 +373,7 @@ namespace UnityEngine
 	{
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal readonly float seconds;
 		internal float until;
@@ -388,7 +384,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		public bool isDone;
 	}

@@ -69,12 +69,6 @@ namespace UnityEngine
 	{
 		public static int width = 1920;
 		public static int height = 1080;
-
-		public static void SetResolution(int newWidth, int newHeight, bool fullscreen)
-		{
-			width = newWidth;
-			height = newHeight;
-		}
 	}
 
 	public static class SystemInfo

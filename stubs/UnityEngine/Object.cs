@@ -210,6 +210,7 @@ namespace UnityEngine
 			{
 				clone.transform.SetParent(parent);
 			}
+			bool building = Engine.building;
 			Engine.building = true;
 			foreach (Component component in components)
 			{
@@ -231,7 +232,7 @@ namespace UnityEngine
 			{
 				child.gameObject.Clone(clone.transform);
 			}
-			Engine.building = false;
+			Engine.building = building;
 			if (parent == null && clone.activeInHierarchy)
 			{
 				Engine.AwakeTree(clone);
