@@ -185,18 +185,19 @@ public class ServerTests : IDisposable
 	public void AutoPlayReachesTheResultAndTheRankingAndASecondSongStartsFresh()
 	{
 		ToMenu();
-		Menu("Button_SongNum", 1);
-		Menu("Button_Diffcult", 1);
+		Menu("Button_SongNum", 3);
+		Menu("Button_Diffcult", 2);
 		Assert.True(Game.RunUntil(() => Game.Scene == "MainGame"));
+		Assert.Equal(3, GameData.GetInstance().SongData[0, 15]);
 		Game.Run(0.1f);
 		Input.PressKey(KeyCode.A);
 		Assert.True(Game.RunUntil(() => Game.Scene == "GameResult"));
-		Assert.Equal(4, GameData.GetInstance().PlayerHit);
-		Assert.Equal(4, GameData.GetInstance().PlayerCombo_Max);
-		Assert.Equal(50, SQL_PlayerInfo.GetInstance().TotalScore);
+		Assert.Equal(6, GameData.GetInstance().PlayerHit);
+		Assert.Equal(6, GameData.GetInstance().PlayerCombo_Max);
+		Assert.Equal(357, SQL_PlayerInfo.GetInstance().TotalScore);
 		Assert.True(Game.RunUntil(() => Game.Find<Button>("Button_ResultCheck").interactable));
-		Assert.Equal(new[] { "number04_0", "number04_5" }, new[] { "Score_1", "Score_2" }.Select(n => Game.Find<SpriteRenderer>(n).sprite.name));
-		Assert.Equal("number02_4", Game.Find<SpriteRenderer>("HighestCombo_1").sprite.name);
+		Assert.Equal(new[] { "number04_7", "number04_5", "number04_3" }, new[] { "Score_1", "Score_2", "Score_3" }.Select(n => Game.Find<SpriteRenderer>(n).sprite.name));
+		Assert.Equal("number02_6", Game.Find<SpriteRenderer>("HighestCombo_1").sprite.name);
 		Assert.Equal("number02_1", Game.Find<SpriteRenderer>("HitPercent_4").sprite.name);
 		Assert.Equal("HitPercent_Rank4", Game.Find<SpriteRenderer>("HitPercent_Rank").sprite.name);
 		Assert.Equal(1f, Game.Find<Slider>("Slider").value);
@@ -204,7 +205,7 @@ public class ServerTests : IDisposable
 		Assert.True(Game.RunUntil(() => Game.Scene == "Ranking"));
 		Game.Run(0.02f);
 		GameRankControl rank = GameObject.Find("Ranking").GetComponent<GameRankControl>();
-		Assert.Equal("50", rank.RankTotalScore[0].text);
+		Assert.Equal("357", rank.RankTotalScore[0].text);
 		Assert.True(rank.RankPlane[0].activeSelf);
 		GameObject.Find("Ranking").SendMessage("Button_RankCheck");
 		Assert.True(Game.RunUntil(() => Game.Scene == "GameMenu"));
