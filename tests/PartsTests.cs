@@ -159,6 +159,18 @@ public class PartsTests
 	}
 
 	[Fact]
+	public void TheRankingsEndGameQuitsAndKeepsTheSceneItCannotLeave()
+	{
+		Game.Start("Ranking");
+		Game.Run(0.02f);
+		GameObject.Find("Ranking").SendMessage("EndGame");
+		Assert.True(Engine.IsRunning);
+		Engine.Frame(1f / 60f);
+		Assert.False(Engine.IsRunning);
+		Assert.Equal("Ranking", Game.Scene);
+	}
+
+	[Fact]
 	public void TheFacebookBoxPageAndLikeAnswer()
 	{
 		Environment.SetEnvironmentVariable("FB_USER", "1001:Amy");

@@ -128,8 +128,14 @@ namespace UnityEngine
 			}
 		}
 
+		// A scene the host hasn't registered is not in the build: Unity logs it and keeps the current scene.
 		internal static AsyncOperation RequestLoad(string name)
 		{
+			if (!scenes.ContainsKey(name))
+			{
+				Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not in the build");
+				return null;
+			}
 			pendingScene = name;
 			pendingOperation = new AsyncOperation();
 			return pendingOperation;
