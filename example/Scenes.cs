@@ -88,6 +88,11 @@ public static class Scenes
 	static void TitleMenu()
 	{
 		Common();
+		// The offline box comes first: its Start hides it before TitleMenuControl.Start may open it.
+		Game_MessageBox offline = Add<Game_MessageBox>("MainGameControl");
+		offline.MessageBoxBackground = Obj("MessageBoxBackground", offline.gameObject);
+		offline.Label_ErrorText = Add<Text>("Label_ErrorText", offline.MessageBoxBackground);
+		offline.Label_ErrorText.text = "無網路連線";
 		GameObject control = Obj("TitleMenuControl");
 		TitleMenuControl title = control.AddComponent<TitleMenuControl>();
 		control.AddComponent<Unity_Facebook>();
@@ -103,10 +108,6 @@ public static class Scenes
 		facebook.MessageBox_Facebook = Obj("MessageBox_Facebook", null, false);
 		facebook.Label_FacebookMSGText = Add<Text>("Label_FacebookMSGText", facebook.MessageBox_Facebook);
 
-		Game_MessageBox offline = Add<Game_MessageBox>("MainGameControl");
-		offline.MessageBoxBackground = Obj("MessageBoxBackground", offline.gameObject);
-		offline.Label_ErrorText = Add<Text>("Label_ErrorText", offline.MessageBoxBackground);
-		offline.Label_ErrorText.text = "無網路連線";
 		Add<Unity_Facebook>("UnityFacebook");
 
 		Button_StartGame start = Add<Button_StartGame>("Button_StartGame");

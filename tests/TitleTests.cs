@@ -13,6 +13,27 @@ public class TitleTests
 		Assert.True(GameObject.Find("VoiceProcess").GetComponent<AudioSource>().isPlaying);
 		Assert.NotNull(GameObject.Find("Button_Login_Fast"));
 		Assert.NotNull(GameObject.Find("Button_Login_Facebook"));
+		Assert.Null(GameObject.Find("MessageBoxBackground"));
+	}
+
+	[Fact]
+	public void TitleWithNoNetworkShowsTheOfflineBoxAndNoLogin()
+	{
+		NetworkReachability machine = Application.internetReachability;
+		Application.internetReachability = NetworkReachability.NotReachable;
+		try
+		{
+			Game.Start("TitleMenu");
+			Game.Run(0.1f);
+			Assert.NotNull(GameObject.Find("MessageBoxBackground"));
+			Assert.Equal("無網路連線", Game.Find<Text>("Label_ErrorText").text);
+			Assert.Null(GameObject.Find("Button_Login_Fast"));
+			Assert.Null(GameObject.Find("Button_Login_Facebook"));
+		}
+		finally
+		{
+			Application.internetReachability = machine;
+		}
 	}
 
 	[Fact]

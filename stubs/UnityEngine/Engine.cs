@@ -466,9 +466,13 @@ namespace UnityEngine
 			Debug.Log("[Application] open " + url);
 		}
 
+		private static NetworkReachability? reachability;
+
+		// The machine's network, unless set.
 		public static NetworkReachability internetReachability
 		{
-			get { return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+			get { return reachability ?? (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable); }
+			set { reachability = value; }
 		}
 
 		// The project's Assets folder, found above the working folder or above the program.
