@@ -1,8 +1,8 @@
 /*
  * Drives the stage dancers from the shared GameData while both song flags equal 1. Each frame adds
- * to ShowDelay, and once that reaches Tempo_Make_Delay every later frame consumes one AnimaData
- * entry. Energe shows or hides the back and front teams and selects a special or normal animation
- * for the main and sub dancers.
+ * to ShowDelay, and each time that reaches Tempo_Make_Delay (one beat, which MainGameControl then
+ * takes off ShowDelay) one AnimaData entry is consumed. Energe shows or hides the back and front
+ * teams and selects a special or normal animation for the main and sub dancers.
  */
 using UnityEngine;
 
@@ -18,8 +18,7 @@ public class DancerControl : MonoBehaviour {
 	public GameObject[] DanceTeam=new GameObject[2];// 0=backup,1=frontup
 
 	/// <summary>
-	/// Index of the next AnimaData entry. After the delay it advances every frame, even for zero
-	/// entries.
+	/// Index of the next AnimaData entry. It advances once a beat, even for zero entries.
 	/// </summary>
 	private int DanceCount;
 
@@ -50,8 +49,8 @@ public class DancerControl : MonoBehaviour {
 		if(GameData.Song_Tempo_Status==1 && GameData.Song_Status==1)
 		{
 			GameData.ShowDelay+=dt;
-			// ShowDelay is never reset here, so this stays true for every frame after the first
-			// crossing.
+			// MainGameControl takes Tempo_Make_Delay off ShowDelay at each beat, so this holds once a
+			// beat.
 			if(GameData.ShowDelay>=GameData.Tempo_Make_Delay)
 			{
 				//SetActive

@@ -288,10 +288,11 @@ public class GameMenu : MonoBehaviour {
 			}
 		
 			// Set by Button_No after it clears MessageBoxWorkFlag, which is why this normal branch
-			// can run. It hides the box and returns to the store.
+			// can run. It hides the box, turns GameCamera back on and returns to the store.
 			case 9:
 			{
 				G_Panel[(int)Panel.MessageBox].SetActive(false);
+				GameCamera.SetActive(true);
 				GameMenu_Status=5;
 				break;
 			}

@@ -47,6 +47,7 @@ public class JFSocket
 		catch (Exception E)
 		{
 			Debug.LogError("Failed to clientSocket error." + E);
+			clientSocket.Close();
 			SocketConnectFlag = false;
 			return;
 		}

@@ -12,7 +12,7 @@ public class JFSocket_Remote
 	private Socket clientSocket_Recv ;
 	private Socket clientSocket_Send ;
 	private byte[] ReadBuf = new byte[8192];
-	private int WaitNextPackageSize ;
+	private int WaitNextPackageSize = 10;
 	private int ReadBufSize ;
 	private int ProcessIndex ;
 	private static JFSocket_Remote instance;
@@ -152,7 +152,7 @@ public class JFSocket_Remote
 							bool parsed = true ;
 							for (int i = 0; i < slen ; i++)
 							{
-								if (!float.TryParse (str [i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out figure[i]))
+								if (!float.TryParse (str [i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out figure[i]))
 								{
 									parsed = false ;
 									break ;
@@ -373,18 +373,14 @@ public class JFSocket_Remote
 	public void Closed()
 	{
 		Debug.Log ("Socket Closed !! (Remote)");
-		if (clientSocket_Recv != null && clientSocket_Recv.Connected) 
+		if (clientSocket_Recv != null) 
 		{
-			clientSocket_Recv.Shutdown (SocketShutdown.Both);
 			clientSocket_Recv.Close();
 		}
-		clientSocket_Recv = null;
 		
-		if (clientSocket_Send != null && clientSocket_Send.Connected) 
+		if (clientSocket_Send != null) 
 		{
-			clientSocket_Send.Shutdown (SocketShutdown.Both);
 			clientSocket_Send.Close();
 		}
-		clientSocket_Send = null;
 	}
 }

@@ -93,7 +93,7 @@ public class JFSocket_UDP
 
 				while (ReadBufSize >= WaitNextPackageSize)
 				{
-					MemoryStream stream = new MemoryStream(ReadBuf);
+					MemoryStream stream = new MemoryStream(ReadBuf, ProcessIndex, ReadBufSize);
 					BinaryReader reader = new BinaryReader(stream);
 					
 					//處理收到的資料
@@ -294,11 +294,9 @@ public class JFSocket_UDP
 	public void Closed()
 	{
 		Debug.Log ("Socket Closed !! (UDP)");
-		if (clientSocket != null && clientSocket.Connected) 
+		if (clientSocket != null) 
 		{
-			clientSocket.Shutdown (SocketShutdown.Both);
 			clientSocket.Close();
 		}
-		clientSocket = null;
 	}
 }

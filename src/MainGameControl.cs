@@ -15,7 +15,7 @@ public class MainGameControl : MonoBehaviour {
 	public	GameObject			EndPos;       													//節奏點結束點
 	
 	private	int[]				TempoNum =new int[3];                   				        //節奏點最高生成位置編號
-	private	int[,,]				TempoScore =new int[,,]                                         //判定點分數表[模式][難度][判定編號]
+	public static int[,,]		TempoScore =new int[,,]                                         //判定點分數表[模式][難度][判定編號]
 													{ 
 														{
 															{10, 15, 30,  40},	// 0. 簡單1
@@ -368,7 +368,7 @@ public class MainGameControl : MonoBehaviour {
 											}else {ComboCountValue*=1.6f;}
 										}else {ComboCountValue*=1.5f;}
 									}else {ComboCountValue*=1.4f;}					
-								}
+								}else { ComboCountValue*=1.3f;}
 							}else { ComboCountValue*=1.3f;}						
 						}else { ComboCountValue*=1.2f;}
 						hitscore	=	hitscore + (int)ComboCountValue;

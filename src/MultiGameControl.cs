@@ -264,6 +264,7 @@ public class MultiGameControl : MonoBehaviour
 						if (Tempo[Player][GameData.HitControlCount [Player]].type == TouchType) //按到正確的動作
 						{
 							AddCombo_Flag = true;
+							Hp_Val = MainGameControl.TempoScore [GameData.Difficult - 1, distance_temp - 1, TouchType - 1];
 							if (distance_temp < 3)//PERFECT
 							{
 								Tempo [Player][GameData.HitControlCount [Player]].hit_ball_A.Play ("TempoHit");	//正在接近的龍珠播放被接住的動畫
@@ -328,6 +329,8 @@ public class MultiGameControl : MonoBehaviour
 											} else {
 												Hp_Count *= 1.4f;
 											}
+										} else {
+											Hp_Count *= 1.3f;
 										}
 									} else {
 										Hp_Count *= 1.3f;

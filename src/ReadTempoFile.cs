@@ -8,6 +8,7 @@
  * from the data folder; the Multi one fills three note tracks instead of animation data.
  */
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -95,6 +96,7 @@ public class ReadTempoFile : MonoBehaviour
 				if(IniData[line]==null)
 				{break;}
 			}//for(line=0 ;line <50;line++)
+			ConfigData.Close();
 			// line now holds the count of lines read: the index of the first null, or 50 when the
 			// file has at least fifty lines.
 			Debug.Log("行數="+line);
@@ -200,9 +202,9 @@ public class ReadTempoFile : MonoBehaviour
 				GameData.SceneName=	"MainGame";//場景名稱
 				// Converts beats per minute to seconds per beat: a tempo of 120 gives 60 / 120 =
 				// 0.5. A tempo of 0 gives infinity, since float division does not throw.
-				GameData.Tempo_Make_Delay = (float)60 / float.Parse(GameRead.Songtempo);//拍子生成
-				GameData.Tempo_Move_Speed = float.Parse(GameRead.SongSpeed);//歌曲
-				GameData.AnimaSpeed	=	float.Parse(GameRead.AnimaSpeed);//動畫
+				GameData.Tempo_Make_Delay = (float)60 / float.Parse(GameRead.Songtempo, CultureInfo.InvariantCulture);//拍子生成
+				GameData.Tempo_Move_Speed = float.Parse(GameRead.SongSpeed, CultureInfo.InvariantCulture);//歌曲
+				GameData.AnimaSpeed	=	float.Parse(GameRead.AnimaSpeed, CultureInfo.InvariantCulture);//動畫
 				
 				Debug.Log ("===============將資料放到GameData==================");
 				Debug.Log("Difficult=["+GameData.Difficult+"]");
@@ -258,6 +260,7 @@ public class ReadTempoFile : MonoBehaviour
 				if(IniData[line]==null)
 				{break;}
 			}
+			ConfigData.Close();
 			Debug.Log("行數="+line);
 			
 			if(line <=50)
@@ -332,9 +335,9 @@ public class ReadTempoFile : MonoBehaviour
 				// This reader fills no animation data and selects the MultiGame scene instead of
 				// MainGame.
 				GameData.SceneName=	"MultiGame";//場景名稱
-				GameData.Tempo_Make_Delay = (float)60 / float.Parse(GameRead.Songtempo);//拍子生成
-				GameData.Tempo_Move_Speed = float.Parse(GameRead.SongSpeed);//歌曲
-				GameData.AnimaSpeed	=	float.Parse(GameRead.AnimaSpeed);//動畫
+				GameData.Tempo_Make_Delay = (float)60 / float.Parse(GameRead.Songtempo, CultureInfo.InvariantCulture);//拍子生成
+				GameData.Tempo_Move_Speed = float.Parse(GameRead.SongSpeed, CultureInfo.InvariantCulture);//歌曲
+				GameData.AnimaSpeed	=	float.Parse(GameRead.AnimaSpeed, CultureInfo.InvariantCulture);//動畫
 				
 				Debug.Log ("===============將資料放到GameData==================");
 				Debug.Log("Difficult=["+GameData.Difficult+"]");
@@ -490,9 +493,9 @@ public class ReadTempoFile : MonoBehaviour
 				GameData.SongScene	=	int.Parse(GameRead.SongScene);//場景難度
 				// The Resources reader always selects the MainGame scene.
 				GameData.SceneName=	"MainGame";//場景名稱
-				GameData.Tempo_Make_Delay = (float)60 / float.Parse(GameRead.Songtempo);//拍子生成
-				GameData.Tempo_Move_Speed = float.Parse(GameRead.SongSpeed);//歌曲
-				GameData.AnimaSpeed	=	float.Parse(GameRead.AnimaSpeed);//動畫
+				GameData.Tempo_Make_Delay = (float)60 / float.Parse(GameRead.Songtempo, CultureInfo.InvariantCulture);//拍子生成
+				GameData.Tempo_Move_Speed = float.Parse(GameRead.SongSpeed, CultureInfo.InvariantCulture);//歌曲
+				GameData.AnimaSpeed	=	float.Parse(GameRead.AnimaSpeed, CultureInfo.InvariantCulture);//動畫
 				
 				Debug.Log ("===============將資料放到GameData==================");
 				Debug.Log("Difficult=["+GameData.Difficult+"]");

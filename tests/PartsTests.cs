@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -40,6 +41,18 @@ public class PartsTests
 		return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 	}
 
+	// Closes the part's sockets, checks that its ports are free, and drops the instance.
+	static void Close<T>(T part, params int[] ports)
+	{
+		typeof(T).GetMethod("Closed").Invoke(part, null);
+		System.Threading.Thread.Sleep(100);
+		foreach (int port in ports)
+		{
+			new UdpClient(port).Close();
+		}
+		typeof(T).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
 	[Fact]
 	public void TheDollsGsensorLinesMoveDollVector()
 	{
@@ -49,15 +62,21 @@ public class PartsTests
 			byte[] line = Encoding.ASCII.GetBytes("gsensor 1 0.1 1.000 -2.000 0 0");
 			device.Send(line, line.Length, "127.0.0.1", 11000);
 			WaitFor(() => doll.DollVector.x != 0);
+			Assert.Equal(new Vector3(15, 30, 0), doll.DollVector);
+			Assert.True(doll.DollVector_Flag);
+			byte[] two = Encoding.ASCII.GetBytes("gsensor 1 0.1 1.000 -2.000 0 0 gsensor 1 0.1 3.000 -4.000 0 0");
+			device.Send(two, two.Length, "127.0.0.1", 11000);
+			WaitFor(() => doll.DollVector.x == 45);
 		}
-		Assert.Equal(new Vector3(15, 30, 0), doll.DollVector);
-		Assert.True(doll.DollVector_Flag);
+		Assert.Equal(new Vector3(45, 60, 0), doll.DollVector);
+		Close(doll, 11000);
 	}
 
 	[Fact]
 	public void TheRemoteAppPairsThenMovesMoveVector()
 	{
 		JFSocket_Remote remote = JFSocket_Remote.GetInstance();
+		CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
 		using (UdpClient app = new UdpClient())
 		{
 			app.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -78,8 +97,30 @@ public class PartsTests
 			app.Send(data, data.Length, "127.0.0.1", 12340);
 			WaitFor(() => remote.moveVector.y != 0);
 		}
+		CultureInfo.DefaultThreadCurrentCulture = null;
 		Assert.Equal(new Vector3(1.5f, 6, 0), remote.moveVector);
 		Assert.True(remote.moveVector_Flag);
+		Close(remote, 12340, 12341);
+	}
+
+	[Fact]
+	public void TheRemoteStillReadsWhenItsSendPortIsTaken()
+	{
+		Close(JFSocket_Remote.GetInstance(), 12340, 12341);
+		using (UdpClient taken = new UdpClient(12341))
+		using (UdpClient app = new UdpClient())
+		{
+			JFSocket_Remote remote = JFSocket_Remote.GetInstance();
+			foreach (string say in new[] { "D2_Search:app", "D2_Check:app" })
+			{
+				SocketNetwork.RemoteDataDelay = 9f;
+				byte[] bytes = Encoding.ASCII.GetBytes(say);
+				app.Send(bytes, bytes.Length, "127.0.0.1", 12340);
+				WaitFor(() => SocketNetwork.RemoteDataDelay == 0f);
+				Assert.Equal(0f, SocketNetwork.RemoteDataDelay);
+			}
+			Close(remote, 12340);
+		}
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -36,6 +37,7 @@ public class PlayTests
 	{
 		string chart = Path.Combine(Application.dataPath, "Resources/SongFile/Song7-9.txt");
 		File.WriteAllText(chart, "Singer=S\r\nSongName=N\r\nDifficult=2\r\nSongScene=3\r\nSongtempo=120\r\nSongSpeed=1.5\r\nAnimaSpeed=2\r\n1,0,4\r\n3x2\r\nEND\r\n9AZb\r\n");
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try
 		{
 			Play(7, 9);
@@ -51,6 +53,7 @@ public class PlayTests
 		}
 		finally
 		{
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			File.Delete(chart);
 		}
 	}
@@ -120,7 +123,7 @@ public class PlayTests
 		Play(3, 4);
 		GameData data = GameData.GetInstance();
 		int[] combos = { 4, 9, 14, 19, 99 };
-		float[] multipliers = { 1.2f, 1.3f, 1f, 1.4f, 5f };
+		float[] multipliers = { 1.2f, 1.3f, 1.3f, 1.4f, 5f };
 		int score = 0;
 		for (int k = 0; k < combos.Length; k++)
 		{

@@ -151,8 +151,10 @@ public class ServerTests : IDisposable
 		Assert.NotNull(GameObject.Find("Panel_Buy"));
 		Menu("Button_Yes");
 		Assert.Null(GameObject.Find("MessageBoxBackground"));
+		Assert.Null(GameObject.Find("Main Camera"));
 		Menu("Button_No");
 		Assert.Null(GameObject.Find("Panel_Buy"));
+		Assert.NotNull(GameObject.Find("Main Camera"));
 		Assert.NotNull(GameObject.Find("Panel_Store"));
 		Assert.Equal(5, GameMenu.GameMenu_Status);
 	}
