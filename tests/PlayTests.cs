@@ -37,6 +37,7 @@ public class PlayTests
 	{
 		string chart = Path.Combine(Application.dataPath, "Resources/SongFile/Song7-9.txt");
 		File.WriteAllText(chart, "Singer=S\r\nSongName=N\r\nDifficult=2\r\nSongScene=3\r\nSongtempo=120\r\nSongSpeed=1.5\r\nAnimaSpeed=2\r\n1,0,4\r\n3x2\r\nEND\r\n9AZb\r\n");
+		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try
 		{
@@ -53,7 +54,7 @@ public class PlayTests
 		}
 		finally
 		{
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = culture;
 			File.Delete(chart);
 		}
 	}
