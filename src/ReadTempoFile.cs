@@ -364,11 +364,11 @@ public class ReadTempoFile : MonoBehaviour
 		// Resources.Load takes a path without extension relative to a Resources folder, here
 		// SongFile/Song3-2 for song 3 at difficulty 2, and returns null when no such asset exists,
 		// as does the cast when it is not a TextAsset.
-		var	nnTekstUdent = Resources.Load("SongFile/"+filename, typeof(TextAsset)) as TextAsset;
+		var	songAsset = Resources.Load("SongFile/"+filename, typeof(TextAsset)) as TextAsset;
 		StringReader textReader = null; 
 		
-		if (nnTekstUdent != null)
-			textReader = new StringReader(nnTekstUdent.text);		
+		if (songAsset != null)
+			textReader = new StringReader(songAsset.text);		
 		
 		// A missing resource is only logged; GameData is untouched and the ready flag is not set.
 		if (textReader == null)
