@@ -40,14 +40,14 @@ public class GameRankControl : MonoBehaviour
         {
             // 初始化設定
             RankName[i].text = " ";
-            RankNo[i].text = "".ToString();
-            RankTotalScore[i].text = "".ToString();
+            RankNo[i].text = "";
+            RankTotalScore[i].text = "";
         }
         for (int i = 0; i < mPlayerInfo.RankPackageCount; i++)
         {
             RankName[i].text = " ";
-            RankNo[i].text = "".ToString();
-            RankTotalScore[i].text = "".ToString();
+            RankNo[i].text = "";
+            RankTotalScore[i].text = "";
 
             RankPrintNumber(i);
             RankPrintName(i);

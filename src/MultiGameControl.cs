@@ -240,13 +240,13 @@ public class MultiGameControl : MonoBehaviour
 		{
 
 		case 0:
-			Sound.PlaySound ((WAVE)WAVE.SE_B_Player1, 1, 0);
+			Sound.PlaySound (WAVE.SE_B_Player1, 1, 0);
 			break;
 		case 1:
-			Sound.PlaySound ((WAVE)WAVE.SE_B_Player2, 1, 0);
+			Sound.PlaySound (WAVE.SE_B_Player2, 1, 0);
 			break;
 		case 2:
-			Sound.PlaySound ((WAVE)WAVE.SE_B_Player3, 1, 0);
+			Sound.PlaySound (WAVE.SE_B_Player3, 1, 0);
 			break;
 		}
 
