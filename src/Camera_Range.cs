@@ -9,9 +9,9 @@ public class Camera_Range : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		float h_width = 1.7777778f;
-		float h_height = (float)Screen.width / (float)Screen.height;
-		float scaleheight = h_height / h_width;
+		float targetAspect = 1.7777778f;
+		float screenAspect = (float)Screen.width / (float)Screen.height;
+		float scaleheight = screenAspect / targetAspect;
 		Camera camera = GetComponent<Camera>();
 		
 		// On a 4:3 screen, 1.3333/1.7778 gives 0.75, so the view is full width, 0.75 high and
