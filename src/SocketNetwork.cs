@@ -266,7 +266,7 @@ public class SocketNetwork : MonoBehaviour {
 
 					switch (type)
 					{
-						case 3:	// MSG_SET_ID
+						case (int)SocketDefine.MESSAGE_LIST.MSG_SET_ID:
 							
 							Debug.Log ("[R] MSG_SET_ID Major_Status=" + Major_Status);
 							if (Major_Status == 1)
@@ -291,7 +291,7 @@ public class SocketNetwork : MonoBehaviour {
 							}
 							break;
 							
-						case 5:	// MSG_LOGIN_FEEDBACK
+						case (int)SocketDefine.MESSAGE_LIST.MSG_LOGIN_FEEDBACK:
 
 							if (Major_Status == 1)
 							{
@@ -308,14 +308,14 @@ public class SocketNetwork : MonoBehaviour {
 							break;
 
 
-						case 309:	// MSG_FRUIT_WINMONEY_TOP_ONE
+						case (int)SocketDefine.MESSAGE_LIST.MSG_FRUIT_WINMONEY_TOP_ONE:
 							
 							Debug.Log ("[R] MSG_FRUIT_WINMONEY_TOP_ONE");
 							
 							break;
 
 
-						case 35:	// MSG_LOBBY_READY
+						case (int)SocketDefine.MESSAGE_LIST.MSG_LOBBY_READY:
 							
 							Debug.Log ("[R] MSG_LOBBY_READY Major_Status=" + Major_Status);
 							
@@ -339,7 +339,7 @@ public class SocketNetwork : MonoBehaviour {
 							break;
 							
 							
-						case 205:	// MSG_FRUIT_OUT_GAME
+						case (int)SocketDefine.MESSAGE_LIST.MSG_FRUIT_OUT_GAME:
 							Debug.Log ("[R] MSG_FRUIT_OUT_GAME");
 							
 							int TableNo,SerialNo,TableGameMode;
@@ -360,7 +360,7 @@ public class SocketNetwork : MonoBehaviour {
 							break;
 
 
-						case 382:	// MSG_NEW_RANDOM_NAME, 回傳玩家隨機名字 and 更新畫面
+						case (int)SocketDefine.MESSAGE_LIST.MSG_NEW_RANDOM_NAME:	// 回傳玩家隨機名字 and 更新畫面
 							int Receipt_Lobby_Id = Br.ReadInt32 ();
 							if (Receipt_Lobby_Id >= 0 
 							    && Receipt_Lobby_Id == mPlayerInfo.ID_Lobby)
@@ -382,7 +382,7 @@ public class SocketNetwork : MonoBehaviour {
 							
 							break;
 
-						case 383:	// MSG_NEW_RANDOM_NAME_SURE
+						case (int)SocketDefine.MESSAGE_LIST.MSG_NEW_RANDOM_NAME_SURE:
 							
 							Debug.Log ("[R] MSG_NEW_RANDOM_NAME_SURE");
 							int Receipt_Id = Br.ReadInt32 ();
@@ -402,7 +402,7 @@ public class SocketNetwork : MonoBehaviour {
 							}
 							
 							break;
-						case 410:	// MSG_FFTG_RET_RANK_INFO
+						case (int)SocketDefine.MESSAGE_LIST.MSG_FFTG_RET_RANK_INFO:
 							
 							Debug.Log ("[R] MSG_FFTG_RET_RANK_INFO");
 							int HaveRankInfo = Br.ReadInt32();
@@ -460,7 +460,7 @@ public class SocketNetwork : MonoBehaviour {
 							
 							
 							break;
-						case 412:	// MSG_FFTG_RET_SETTLE
+						case (int)SocketDefine.MESSAGE_LIST.MSG_FFTG_RET_SETTLE:
 							
 							Debug.Log ("[R] MSG_FFTG_RET_SETTLE");
 							int HaveTotalScore = Br.ReadInt32 ();
@@ -477,7 +477,7 @@ public class SocketNetwork : MonoBehaviour {
 							}
 							
 							break;
-						case 414:	// MSG_FFTG_RET_USER_GAMEMSG
+						case (int)SocketDefine.MESSAGE_LIST.MSG_FFTG_RET_USER_GAMEMSG:
 							
 							Debug.Log ("[R]MSG_FFTG_RET_USER_GAMEMSG");
 							mPlayerInfo.isLoadUseFlag = true;
@@ -496,7 +496,7 @@ public class SocketNetwork : MonoBehaviour {
 							
 							break;
 							
-						case 416:	// MSG_FFTG_PAY_CASH_BUY_SONG_SUCCESS
+						case (int)SocketDefine.MESSAGE_LIST.MSG_FFTG_PAY_CASH_BUY_SONG_SUCCESS:
 							
 							Debug.Log ("[R] MSG_FFTG_PAY_CASH_BUY_SONG_SUCCESS");
 							Debug.Log ("購買完成");
@@ -545,7 +545,7 @@ public class SocketNetwork : MonoBehaviour {
 		
 		Bw.Write (0);
 		Bw.Write (PacketSize);
-		Bw.Write (29);	// MSG_SEL_LOBBY
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_SEL_LOBBY);
 		Bw.Write (mPlayerInfo.ID_Lobby);
 
 		Bw.Write (mArgument.Sel_Area);
@@ -607,7 +607,7 @@ public class SocketNetwork : MonoBehaviour {
 	public void SendMessage_AskUserGameMSG ()
 	{
 		Debug.Log ("SendMessage_AskUserGameMSG");
-		Debug.Log ("SendMessage_AskUserGameMSG=" + 413);
+		Debug.Log ("SendMessage_AskUserGameMSG=" + (int)SocketDefine.MESSAGE_LIST.MSG_FFTG_ASK_USER_GAMEMSG);
 		
 		int PacketSize = 8;
 		
@@ -618,7 +618,7 @@ public class SocketNetwork : MonoBehaviour {
 		
 		Bw.Write (0);
 		Bw.Write (PacketSize);
-		Bw.Write (413);	// MSG_FFTG_ASK_USER_GAMEMSG
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_FFTG_ASK_USER_GAMEMSG);
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		
 		memStream.Flush ();
@@ -651,7 +651,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (382);	// MSG_NEW_RANDOM_NAME
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_NEW_RANDOM_NAME);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		
@@ -687,7 +687,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (383);	// MSG_NEW_RANDOM_NAME_SURE
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_NEW_RANDOM_NAME_SURE);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		Bw.Write (mPlayerInfo.SN);
@@ -730,7 +730,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (409);	// MSG_FFTG_ASK_RANK_INFO
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_FFTG_ASK_RANK_INFO);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		
@@ -772,7 +772,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (392);	// MSG_FFTG_NEED_SCORE
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_ASK_NEED_SCORE);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		Bw.Write (mPlayerInfo.SN);
@@ -811,7 +811,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (411);	// MSG_FFTG_ASK_SETTLE
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_FFTG_ASK_SETTLE);
 
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		Bw.Write (mPlayerInfo.SN);
@@ -850,7 +850,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (387);	// MSG_FFTG_ASK_BUY_WEAPON
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_BUY_WEAPON);
 
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		Bw.Write (mPlayerInfo.SN);
@@ -886,7 +886,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 
-		Bw.Write (344);	// MSG_PAY_CASH_BUY_GOLD
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_PAY_CASH_BUY_GOLD);
 
 		Bw.Write (mArgument.Sel_GameNo);
 		Bw.Write (mPlayerInfo.SN);
@@ -926,7 +926,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (415);	// MSG_FFTG_PAY_CASH_BUY_SONG
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_FFTG_PAY_CASH_BUY_SONG);
 		
 		Bw.Write (mArgument.Sel_GameNo);
 		Bw.Write (mPlayerInfo.SN);
@@ -965,7 +965,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (403);	// MSG_FB_PAGE_LIKE
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_ASK_FACEBOOK_PAGE_LIKE);
 		
 		Bw.Write (isLike);
 
@@ -1002,7 +1002,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (396);	// MSG_VOTE_INFO
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_ASK_VOTE);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		
@@ -1036,7 +1036,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write(395);	// MSG_VOTE
+		Bw.Write((int)SocketDefine.MESSAGE_LIST.MSG_VOTE);
 		
 		Bw.Write (SelectPlayer);
 		Bw.Write (mArgument.Sel_GameNo);
@@ -1072,7 +1072,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (4);	// MSG_LOGIN
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_LOGIN);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		Bw.Write (mArgument.Sel_Game);
@@ -1154,7 +1154,7 @@ public class SocketNetwork : MonoBehaviour {
 		
 		switch (retu)
 		{
-			case 11:	// RET_STATUS_ERROR
+			case (int)SocketDefine.RETURN_LIST_LOBBY.RET_STATUS_ERROR:
 			Debug.LogError ("[R] MSG_LOGIN_FEEDBACK RET_STATUS_ERROR");
 			
 			GameObject mErrMsg = GameObject.Find ("MessageBox");
@@ -1165,13 +1165,13 @@ public class SocketNetwork : MonoBehaviour {
 
 
 	
-		case 7:	// RET_MEMBER_LOCK
+		case (int)SocketDefine.RETURN_LIST_LOBBY.RET_MEMBER_LOCK:
 			Debug.LogError ("[R] MSG_LOGIN_FEEDBACK RET_MEMBER_LOCK");
 
 			GameObject mErrMsg2 = GameObject.Find ("MessageBox");
 			mErrMsg2.GetComponent<ErrMsg>().ErrorMsgShow("此帳號目前無法進行遊戲，請連絡客服人員！", true, ErrMsg.ErrorState.QUIT_GAME);
 			break;
-		case 12:	// RET_VERSION_ERROR
+		case (int)SocketDefine.RETURN_LIST_LOBBY.RET_VERSION_ERROR:
 			Debug.LogError("[R] MSG_LOGIN_FEEDBACK RET_VERSION_ERROR");
 			
 			GameObject mErrMsg3 = GameObject.Find ("MessageBox");
@@ -1182,17 +1182,17 @@ public class SocketNetwork : MonoBehaviour {
 			mErrMsg4.GetComponent<Game_MessageBox>().ErrorMsgShow("版本不符無法進行遊戲， 請更新到最新版本！");
 			break;
 			
-		case 8:	// RET_DUPLICATE_LOGIN, 此帳號已在別處登入
+		case (int)SocketDefine.RETURN_LIST_LOBBY.RET_ACCOUNT_LOGIN_ALREADY:	// 此帳號已在別處登入
 			GameObject mErrMsg5 = GameObject.Find ("MessageBox");
 			
 			mErrMsg5.GetComponent<Game_MessageBox>().Open_MessageBox();
 			mErrMsg5.GetComponent<Game_MessageBox>().ErrorMsgShow("此帳號已在別處登入！");
 
 			break;
-		case 0:	// RET_ACCEPT
-		case 19:	// RET_ACCEPT_NEW
+		case (int)SocketDefine.RETURN_LIST_LOBBY.RET_ACCEPT:
+		case (int)SocketDefine.RETURN_LIST_LOBBY.RET_ACCEPT_NEW_ACCOUNT:
 			
-			if (retu == 19)
+			if (retu == (int)SocketDefine.RETURN_LIST_LOBBY.RET_ACCEPT_NEW_ACCOUNT)
 			{
 				mPlayerInfo.IsNewUserFlag = true;
 			}
@@ -1343,7 +1343,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (11);	// MSG_LOGOUT
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_LOGOUT);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		
@@ -1378,7 +1378,7 @@ public class SocketNetwork : MonoBehaviour {
 		Bw.Write (0);
 		Bw.Write (PacketSize);
 		
-		Bw.Write (11);	// MSG_LOGOUT
+		Bw.Write ((int)SocketDefine.MESSAGE_LIST.MSG_LOGOUT);
 		
 		Bw.Write (mPlayerInfo.ID_Lobby);
 		
