@@ -250,18 +250,18 @@ public class SQL_PlayerInfo
 
     public int LoginFunction = -1; //-1=visitor 0=web facebook 1=app facebook 2=app web
     //---------
-    public int[] BadgeNum = new int[107];
+    public int[] BadgeNum = new int[SocketDefine.BADGE_MAX];
     //---------
     //FacebookBadge DayMission
-    public int[,] RoleDressStatus = new int[9,3];
+    public int[,] RoleDressStatus = new int[SocketDefine.ROLE_MAX,SocketDefine.DRESS_MAX];
     public double S_money = 1000;
     public bool isWin; //目前的累積數 是win錢
 
     public bool isNew;
     public bool isBuySuccess;
     public bool isGetRoleTickets;
-    public int[] MissionStatus = new int[100];
-    public int[] MissionFinishTime = new int[100];
+    public int[] MissionStatus = new int[SocketDefine.MISSION_MAX];
+    public int[] MissionFinishTime = new int[SocketDefine.MISSION_MAX];
     public int[] Day_Mission = new int[4];
     public bool isLoadUseFlag;
 

@@ -1150,7 +1150,7 @@ public class SocketNetwork : MonoBehaviour {
 		
 		byte[] sSNName = new byte[42];
 		
-		int[,] tmpDressStatus = new int[9,3];
+		int[,] tmpDressStatus = new int[SocketDefine.ROLE_MAX,SocketDefine.DRESS_MAX];
 		
 		switch (retu)
 		{
@@ -1235,25 +1235,25 @@ public class SocketNetwork : MonoBehaviour {
 			mPlayerInfo.Fans_Club_Job	= Br.ReadInt32();// 職務
 			mPlayerInfo.Fans_Support_Val = Br.ReadInt32 ();// 支援值															
 			
-			for (int i = 0;i < 9;i++)
+			for (int i = 0;i < SocketDefine.ROLE_MAX;i++)
 			{
-				for (int j = 0;j < 3;j++)	// 3
+				for (int j = 0;j < SocketDefine.DRESS_MAX;j++)
 				{
 					mPlayerInfo.RoleDressStatus [i,j] = Br.ReadSByte ();
 				}
 			}
 			Br.ReadSByte ();					// memory alignment
 			
-			for (int i = 0;i < 9;i++)
+			for (int i = 0;i < SocketDefine.ROLE_MAX;i++)
 			{
-				for (int j = 0;j < 3;j++)	// 3
+				for (int j = 0;j < SocketDefine.DRESS_MAX;j++)
 				{
 					tmpDressStatus [i,j] = Br.ReadInt32 ();
 				}
 			}
 			
 
-			for (int i = 0;i < 100;i++) {
+			for (int i = 0;i < SocketDefine.MISSION_MAX;i++) {
 				mPlayerInfo.MissionStatus [i] = Br.ReadSByte ();
 			}
 			mPlayerInfo.JoinMissionNow = Br.ReadInt32 ();
@@ -1263,7 +1263,7 @@ public class SocketNetwork : MonoBehaviour {
 
 			mPlayerInfo.CompleteMissionTime = Br.ReadInt32 ();	//該帳號之成就任務完成數量
 
-			for (int i = 0;i < 100;i++) {
+			for (int i = 0;i < SocketDefine.MISSION_MAX;i++) {
 				mPlayerInfo.MissionFinishTime [i] = Br.ReadSByte ();
 			}
 			mPlayerInfo.GetMissionYear = Br.ReadInt32 ();	// 上一次刷新(成就)日期:西元年
@@ -1274,7 +1274,7 @@ public class SocketNetwork : MonoBehaviour {
 				mPlayerInfo.Day_Mission [i] = Br.ReadSByte ();
 			}
 			
-			for (int i = 0;i < 107;i++) {
+			for (int i = 0;i < SocketDefine.BADGE_MAX;i++) {
 				mPlayerInfo.BadgeNum [i] = Br.ReadSByte ();	// 紀錄各章已領取徽章數量
 			}
 			

@@ -172,7 +172,7 @@ public class TitleMenuControl : MonoBehaviour {
             Text_MessageBox.text = "快速登入中";
             buttonFlag = true;
             SQL_PlayerInfo.Facebook_UserID = "";
-            SQL_PlayerInfo.LoginFunction = -1; // 先使用 -1來表示快速登入
+            SQL_PlayerInfo.LoginFunction = LOGIN_FUNCTION.GUEST; // 快速登入
             StartCoroutine(loadLoadingScene());
         }
     }
