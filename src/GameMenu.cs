@@ -75,7 +75,7 @@ public class GameMenu : MonoBehaviour {
 		GameData=GameData.GetInstance();
 		SQL_PlayerInfo=SQL_PlayerInfo.GetInstance();
 		Sound=GameObject.Find("VoiceProcess").GetComponent<Sound>();
-		Sound.LoadMuisc(10);
+		Sound.LoadMuisc((int)MUSIC.M_Music010);
 		// -1 makes the first FixedUpdate show the song panel and restore the saved scroll offset.
 		GameMenu_Status=-1;
 		GameMenu_Status_Last=0;

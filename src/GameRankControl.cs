@@ -30,7 +30,7 @@ public class GameRankControl : MonoBehaviour
     {
         mPlayerInfo = SQL_PlayerInfo.GetInstance();
         Sound = GameObject.Find("VoiceProcess").GetComponent<Sound>();
-        Sound.LoadMuisc(8);
+        Sound.LoadMuisc((int)MUSIC.M_Music08);
     }
     void Start()
     {

@@ -34,7 +34,7 @@ public class GameReslutControl : MonoBehaviour
         SQL_PlayerInfo = SQL_PlayerInfo.GetInstance();
 
         Sound = GameObject.Find("VoiceProcess").GetComponent<Sound>();
-        Sound.LoadMuisc(6);
+        Sound.LoadMuisc((int)MUSIC.M_Music06);
 
 
         s_Number[0] = Resources.LoadAll<Sprite>("Number/number02");

@@ -69,7 +69,7 @@ public class TitleMenuControl : MonoBehaviour {
     private void Awake()
     {
         Sound = GameObject.Find("VoiceProcess").GetComponent<Sound>();
-        Sound.LoadMuisc(24);
+        Sound.LoadMuisc((int)MUSIC.M_Music024);
         Debug.Log("[LoginScene]");
         GameData = GameData.GetInstance();
         SQL_PlayerInfo = SQL_PlayerInfo.GetInstance();
